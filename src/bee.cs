@@ -4,6 +4,18 @@ using UnityEngine;
 
 
 /// <summary>
+/// Colour of pollen on a bee or flower; nothing is first, so a new PollenBum carries nothing.
+/// </summary>
+public enum pollBumType
+{
+    nothing,
+    clear,
+    red,
+    blue,
+    yellow
+}
+
+/// <summary>
 /// Grid walker that picks up and drops pollen at pollen nodes and leaves a particle trail while
 /// carrying a bum type.
 /// </summary>

@@ -1,6 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum flowerType {
+    regular,
+    red,
+    blue
+}
+
 /// <summary>
 /// Tracks how pollinated this flower is and spawns pollen and nectar objects on its grid object.
 /// </summary>

@@ -8,7 +8,8 @@ public enum groundState {
     grass,
     water,
     wooden,
-    mudFlat
+    mudFlat,
+    dirt
 }
 
 public class gridCell : MonoBehaviour {

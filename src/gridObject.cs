@@ -1,6 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum objType {
+    flower,
+    landingPoint,
+    beeHive,
+    bee,
+    tradeRep
+}
+
 /// <summary>
 /// stops and direction are not read in these files.
 /// </summary>

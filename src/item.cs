@@ -1,6 +1,20 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Its value indexes beeManager.itemScriptables; empty marks objects without an item.
+/// </summary>
+public enum itemID
+{
+    regularFlower,
+    redFlower,
+    blueFlower,
+    landingPoint,
+    beeHive,
+    honey,
+    empty
+}
+
 [CreateAssetMenu(fileName = "Data", menuName = "ScriptableObjects/item", order = 1)]
 public class item : ScriptableObject
 {

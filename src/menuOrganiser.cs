@@ -2,6 +2,17 @@ using System.Diagnostics.CodeAnalysis;
 using TMPro;
 using UnityEngine;
 
+public enum menuType {
+    garden,
+    hive,
+    trade,
+    honey,
+    item,
+    redraw,
+    gridObj,
+    placing
+}
+
 /// <summary>
 /// Owns the single open menu panel: every open call destroys the previous panel first, so at most
 /// one panel sits under menuSpot at a time.

@@ -1,6 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum selectorState {
+    passive,
+    locked,
+    drawing,
+    dragging
+}
+
 /// <summary>
 /// Turns mouse input into cell selection, camera dragging, item placing and bee path drawing, all
 /// driven by myState.

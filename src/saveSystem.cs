@@ -67,3 +67,64 @@ public class SaveSystem : MonoBehaviour
     }
 
 }
+
+[System.Serializable]
+public struct miscSaveData
+{
+    public long timeOfQuit;
+    public int nectarCount;
+    public float[] honeyRechargeTimes;
+    public int[] honeyNectarCounts;
+}
+
+[System.Serializable]
+public struct allBeePrefData
+{
+    public beePrefData[] allBees;
+}
+
+[System.Serializable]
+public struct beePrefData
+{
+    public string name;
+    public float baseSpeed;
+    public int baseFlyRange;
+    public int myInstanceNUMBER;
+    public float energy;
+    public float maxEnergy;
+    public bool pooped;
+    public beeLineData myBeeLine;
+}
+
+/// <summary>
+/// A bee's route as the grid coordinates of its cells, split across pathX and pathY.
+/// </summary>
+[System.Serializable]
+public struct beeLineData
+{
+    public int[] pathX;
+    public int[] pathY;
+    public int direction;
+}
+
+[System.Serializable]
+public struct allItemsData
+{
+    public itemID[] allItems;
+}
+
+[System.Serializable]
+public struct allGridObjectData
+{
+    public GridObjectData[] allGridObjects;
+}
+
+[System.Serializable]
+public struct GridObjectData
+{
+    public itemID myPrefabType;
+    public Vector3 position;
+    public int[] hexCoordinates;
+    public bool pollenated;
+    public int pollenationPoints;
+}
