@@ -52,7 +52,8 @@ public class pollenNetwork : MonoBehaviour
 
     /// <summary>
     /// Recomputes stops for every path. It then drops any pollination source no longer linked to
-    /// its flower in either direction, and resets the flower's points when none remain.
+    /// its flower in either direction, and resets the flower's points when the last one goes. A
+    /// flower with no recorded sources, such as one restored from a save, keeps its points.
     /// </summary>
     public static void updateAllStops()
     {
@@ -71,6 +72,7 @@ public class pollenNetwork : MonoBehaviour
             if(flow.myGridObj != null)
             {
                 int flowIndex = 0;
+                int sourceCount = flow.pollenatedFromFlowers.Count;
                 while(flowIndex < flow.pollenatedFromFlowers.Count)
                 {
                     gridObject flowPoll = flow.pollenatedFromFlowers[flowIndex];
@@ -89,7 +91,7 @@ public class pollenNetwork : MonoBehaviour
                     flow.pollenatedFromFlowers.RemoveAt(flowIndex);
                 }
 
-                if(flow.pollenatedFromFlowers.Count == 0)
+                if(sourceCount > 0 && flow.pollenatedFromFlowers.Count == 0)
                 {
                     flow.setPollenationPoints(0);
                 }
