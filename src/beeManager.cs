@@ -158,11 +158,10 @@ public class beeManager : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.B))
         {
             myBees.Add(Instantiate(myBeePref));
-            // Index 2 assumes exactly two bees before the key press; with more, this renames an
-            // existing bee.
-            myBees[2].name = "bee C";
-            myBees[2].baseSpeed = 1;
-            myBees[2].baseFlyRange = 10;
+            // Names the bee just added, however many there were before.
+            myBees[myBees.Count - 1].name = "bee C";
+            myBees[myBees.Count - 1].baseSpeed = 1;
+            myBees[myBees.Count - 1].baseFlyRange = 10;
             createBeeObjects(false);
         }
 

@@ -83,9 +83,11 @@ public class gridObject : MonoBehaviour
 
         if (myCell == null) {
             Debug.Log("we have an orphaned grid object! moved to closest cell");
-            // Rounds the world position to grid coordinates. If no cell is found this passes null
-            // and instantMoveCell will throw.
-            instantMoveCell(hexGrid.tryFindCell(Mathf.RoundToInt(transform.position.x), Mathf.RoundToInt(transform.position.y)));
+            // Rounds the world position to grid coordinates; odd columns sit half a cell higher, so
+            // y is shifted by 0.5 first, as in mouse. If no cell is found this passes null and
+            // instantMoveCell will throw.
+            float orphanY = Mathf.RoundToInt(transform.position.x) % 2 == 0 ? transform.position.y : transform.position.y - 0.5f;
+            instantMoveCell(hexGrid.tryFindCell(Mathf.RoundToInt(transform.position.x), Mathf.RoundToInt(orphanY)));
         }
         
         if(isTradeRep) {
