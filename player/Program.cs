@@ -111,7 +111,10 @@ public static class Program
         return (Component)Engine.Find(type)[parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0];
     }
 
-    /// <summary>What a UI button does: calls a method, with an int, float, bool or named object.</summary>
+    /// <summary>
+    /// What a UI button does: calls a method, with an int, float, bool or named object. A value it
+    /// returns is printed.
+    /// </summary>
     static void Call(string spec, string methodName, string argument)
     {
         Component target = Target(spec);
@@ -127,7 +130,11 @@ public static class Program
         }
         try
         {
-            method.Invoke(target, args);
+            object result = method.Invoke(target, args);
+            if (method.ReturnType != typeof(void))
+            {
+                Console.WriteLine(result);
+            }
         }
         catch (TargetInvocationException e)
         {

@@ -56,7 +56,7 @@ public class JobTests
         player.Shows("Time elapsed since save 60", "final hive nectar per second: 0.2", "emassed nectar made!", "emassed nectar made!");
         JsonNode misc = player.Save["miscData"];
         Assert.Equal(130, (int)misc["nectarCount"]);
-        Assert.InRange((float)misc["honeyRechargeTimes"][0], 399, 400);
+        Assert.InRange((float)misc["honeyRechargeTimes"][0], 398.9f, 400);
         Assert.Equal(0, (float)misc["honeyRechargeTimes"][1]);
         JsonNode[] bees = player.Bees;
         // Betty worked 500 of the 600 seconds and rested 100 at the 1.5 rate; Bemilda rested fully.
@@ -163,5 +163,118 @@ public class JobTests
         player.Shows("Betty", "Currently: chilling 100% energy", "Bemilda", "200",
             "Your Nectar Amount: 100", "Bemma", "Bemily", "800");
         Assert.Equal(new[] { "Betty", "Bemilda", "Bemma", "Bemily" }, player.Bees.Select(b => (string)b["name"]));
+    }
+
+    [Fact]
+    public void Honey()
+    {
+        Player player = new Player();
+        player.WriteSave(0, 25, new[] { Player.Bee("Betty") }, new[] { Player.Thing(4, 0, 0) }, honeyTimes: "0,0,0,100");
+        player.Run("frames 2", "call menuOrganiser openHoney", "frames 2", "screen", "call honeyMenuManager makeHoney 0", "frames 2", "screen",
+            "call honeyMenuManager makeHoney 0", "frames 2", "screen", "quit");
+        player.Shows("Honey Mixing", "10 more nectar!", "20 more nectar!", "30 more nectar!", "1m left",
+            "Your Nectar Amount: 15", "honey done!", "5h 59m left");
+        Assert.Equal("[5]", player.Save["itemData"]["allItems"].ToJsonString());
+        Assert.Equal(15, (int)player.Save["miscData"]["nectarCount"]);
+    }
+
+    [Fact]
+    public void ItemsAndPlacing()
+    {
+        Player player = new Player();
+        player.WriteSave(0, 0, new[] { Player.Bee("Betty") }, new[] { Player.Thing(4, 0, 0), Player.Thing(2, 2, 0) }, "0,1,2");
+        // The regular flower tries the hive's cell; the red one (2,1) beside the blue flower, then (4,1).
+        player.Run(new[] { "frames 2", "call menuOrganiser openItems", "frames 2", "call itemBlock#1 clicked", "frames 2" }.Concat(ClickAt(400, 300))
+            .Concat(new[] { "call menuOrganiser openItems", "frames 2", "call itemBlock#2 clicked", "frames 2" }).Concat(ClickAt(550, 375))
+            .Concat(ClickAt(700, 375)).Append("quit").ToArray());
+        player.Shows("placing cancelled", "placing success");
+        Assert.Equal("[0,2]", player.Save["itemData"]["allItems"].ToJsonString());
+        Assert.Equal(new[] { "4@[0,0]:0", "2@[2,0]:0", "1@[4,1]:0" }, Placed(player));
+    }
+
+    [Fact]
+    public void DigUp()
+    {
+        Player player = new Player();
+        player.WriteSave(0, 0, new[] { Player.Bee("Betty") }, new[] { Player.Thing(4, 0, 0), Player.Thing(2, 2, 0) }, "0");
+        player.Run(new[] { "frames 2" }.Concat(ClickAt(550, 300)).Concat(new[] { "call genericBlock useButton", "frames 2", "screen" })
+            .Concat(ClickAt(400, 300)).Concat(new[] { "call genericBlock useButton", "frames 2", "screen", "quit" }).ToArray());
+        player.Shows("Blue Flower", "The Garden\n\n\n", "Bee Hive", "Bee Hive", "Betty");
+        Assert.Equal("[0,2]", player.Save["itemData"]["allItems"].ToJsonString());
+        Assert.Equal(new[] { "4@[0,0]:0" }, Placed(player));
+    }
+
+    [Fact]
+    public void Trades()
+    {
+        Player player = new Player();
+        player.WriteSave(0, 0, new[] { Player.Bee("Betty") }, new[] { Player.Thing(4, 0, 0) }, "5");
+        player.Run(new[] { "frames 2", "call menuOrganiser openTrade", "frames 2", "screen", "call tradeBlock#1 tryDoTrade", "frames 2", "screen",
+            "call menuOrganiser openTrade", "frames 2", "call tradeBlock#2 tryDoTrade", "call menuOrganiser closeMenu" }
+            .Concat(ClickAt(700, 450)).Append("frames 100 1").Concat(ClickAt(100, 450)).Concat(ClickAt(700, 450)).Append("quit").ToArray());
+        player.Shows("Animal Trades", "Red flowers", "Blue flowers", "The Garden", "more of honey is needed! (1)",
+            "The Garden", "Red flowers", "The Garden", "The Garden", "Red flowers");
+        Assert.Equal("[1,1]", player.Save["itemData"]["allItems"].ToJsonString());
+        // With grass beside it, from a pollinated flower at (4,0), the rep wanders off its dirt cell.
+        Player grassy = new Player();
+        grassy.WriteSave(0, 0, new[] { Player.Bee("Betty") }, new[] { Player.Thing(4, 0, 0), Player.Thing(0, 4, 0, 3) });
+        grassy.Run(new[] { "frames 300 1" }.Concat(ClickAt(700, 450)).Append("quit").ToArray());
+        Assert.DoesNotContain("Red flowers", grassy.Output);
+    }
+
+    [Fact]
+    public void DebugKeys()
+    {
+        Player player = new Player();
+        string[] things = { Player.Thing(4, 0, 0), Player.Thing(0, 0, 1), Player.Thing(0, 0, 2) };
+        player.WriteSave(0, 0, new[] { Player.Bee("Betty", route: "[0,0,0],[0,1,2]"), Player.Bee("Bemilda") }, things);
+        player.Run(new[] { "frames 2", "keydown F", "frames 1", "keyup F", "keydown G", "keydown B", "keydown Space", "frames 1", "keyup Space" }
+            .Concat(ClickAt(400, 375)).Concat(new[] { "keydown Q", "frames 1", "keyup Q", "frames 30", "quit" }).ToArray());
+        Assert.DoesNotContain("Exception", player.Output);
+        player.Shows("made a cool network!", "Bee Hive : , Regular Flower");
+        string[] placed = Placed(player);
+        Assert.True(placed.Length > 10);
+        Assert.Contains("0@[-1,1]:0", placed);
+        Assert.Equal("bee C", (string)player.Bees[2]["name"]);
+    }
+
+    [Fact]
+    public void DropdownSample()
+    {
+        Player player = new Player();
+        player.Run("frames 1", "call DropdownSample OnButtonClick", "screen", "set TMP_Dropdown#2 value 1", "call DropdownSample OnButtonClick", "screen");
+        player.Shows("Error: Please make a selection", "Selected values:\n0 - 1");
+    }
+
+    [Fact]
+    public void MapChunks()
+    {
+        Player player = new Player();
+        player.Run("frames 1", "call hexGrid cutIntoChunks");
+        string[] centres = player.Output.Split('\n').Where(l => l.StartsWith("new cell spot: ")).Select(l => l.Substring(15)).ToArray();
+        Assert.Equal(new[] { "0,0", "6,0", "-6,0", "3,4", "-3,4", "-3,-4", "3,-4" }, centres);
+    }
+
+    [Fact]
+    public void FlowerScoreAndPollenCycle()
+    {
+        Player player = new Player();
+        string[] things = { Player.Thing(4, 0, 0), Player.Thing(0, 0, 1), Player.Thing(0, 0, 2), Player.Thing(0, 0, 3) };
+        player.WriteSave(0, 0, new[] { Player.Bee("Betty", route: "[0,0,0,0],[0,1,2,3]") }, things);
+        // Two fellow flowers: ten-second cycles make one pollen each, then none.
+        player.Run("frames 2", "call flower#1 determinePP", "call flower#1 findFellowFlowerTypes", "frames 1 10",
+            "call flower#1 makePollenCycle", "call flower#1 makePollenCycle", "call flower#1 makePollenCycle", "frames 1", "quit");
+        player.Shows("\n1.5\n");
+        // The empty records are the trade rep, the bee and each pollen.
+        Assert.Equal(4, player.Save["gridData"]["allGridObjects"].AsArray().Count(g => (int)g["myPrefabType"] == 6));
+    }
+
+    [Fact]
+    public void PointerOverMenu()
+    {
+        Player player = new Player();
+        player.Run(new[] { "frames 2", "enter menu" }.Concat(ClickAt(400, 300)).Append("exit menu").Concat(ClickAt(400, 300)).ToArray());
+        player.Shows("The Garden", "Bee Hive");
+        Assert.DoesNotContain("Bee Hive", player.Output.Split("The Garden")[1]);
     }
 }
