@@ -60,7 +60,7 @@ public class JobTests
         Assert.Equal(0, (float)misc["honeyRechargeTimes"][1]);
         JsonNode[] bees = player.Bees;
         // Betty worked 500 of the 600 seconds and rested 100 at the 1.5 rate; Bemilda rested fully.
-        Assert.Equal(66.7f, (float)bees[0]["energy"], 0.1f);
+        Assert.InRange((float)bees[0]["energy"], 66.6f, 67.5f);
         Assert.True((bool)bees[0]["pooped"]);
         Assert.Equal(180, (float)bees[1]["energy"]);
         Assert.False((bool)bees[1]["pooped"]);

@@ -36,5 +36,19 @@ public static class Scene
         }
     }
 
+    /// <summary>Places the item with that index on cell (x, y), as loading a save does.</summary>
+    public static gridObject Place(int item, int x, int y) => Find<hexGrid>().placeNewObject(Find<beeManager>().itemScriptables[item].placeable,
+        hexGrid.mainGrid[x][y].transform.position, hexGrid.mainGrid[x][y]).GetComponent<gridObject>();
+
+    public static beeLine Route(params int[] xy)
+    {
+        beeLine made = new beeLine { path = new System.Collections.Generic.List<gridCell>() };
+        for (int i = 0; i < xy.Length; i += 2)
+        {
+            made.path.Add(hexGrid.mainGrid[xy[i]][xy[i + 1]]);
+        }
+        return made;
+    }
+
     public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 }
