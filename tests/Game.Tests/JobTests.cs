@@ -228,14 +228,14 @@ public class JobTests
         Player player = new Player();
         string[] things = { Player.Thing(4, 0, 0), Player.Thing(0, 0, 1), Player.Thing(0, 0, 2) };
         player.WriteSave(0, 0, new[] { Player.Bee("Betty", route: "[0,0,0],[0,1,2]"), Player.Bee("Bemilda") }, things);
-        player.Run(new[] { "frames 2", "keydown F", "frames 1", "keyup F", "keydown G", "keydown B", "keydown Space", "frames 1", "keyup Space" }
+        player.Run(new[] { "frames 2", "keydown F", "frames 1", "keyup F", "keydown G", "keydown B", "keydown Space", "frames 1", "keyup Space", "keyup B", "keydown B", "frames 1" }
             .Concat(ClickAt(400, 375)).Concat(new[] { "keydown Q", "frames 1", "keyup Q", "frames 30", "quit" }).ToArray());
         Assert.DoesNotContain("Exception", player.Output);
         player.Shows("made a cool network!", "Bee Hive : , Regular Flower");
         string[] placed = Placed(player);
         Assert.True(placed.Length > 10);
         Assert.Contains("0@[-1,1]:0", placed);
-        Assert.Equal("bee C", (string)player.Bees[2]["name"]);
+        Assert.Equal(new[] { "Betty", "Bemilda", "bee C", "bee C" }, player.Bees.Select(b => (string)b["name"]));
     }
 
     [Fact]
