@@ -46,8 +46,7 @@ namespace UnityEngine
             {
                 if (f.GetValue(target) != null) continue;
                 if (f.FieldType == typeof(string)) f.SetValue(target, "");
-                else if (f.FieldType.IsArray) f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                else if (IsList(f.FieldType)) f.SetValue(target, Activator.CreateInstance(f.FieldType));
+                else if (f.FieldType.IsArray || IsList(f.FieldType)) f.SetValue(target, Sequence(f.FieldType, Array.Empty<object>(), item => item));
             }
         }
 
@@ -102,20 +101,21 @@ namespace UnityEngine
         {
             if (value == null || Plain(type)) return value;
             if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
-            if (type.IsArray || IsList(type))
-            {
-                IList source = (IList)value;
-                IList made = type.IsArray ? Array.CreateInstance(ItemType(type), source.Count) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < source.Count; i++)
-                {
-                    object item = Copy(source[i], ItemType(type), map);
-                    if (type.IsArray) made[i] = item; else made.Add(item);
-                }
-                return made;
-            }
+            if (type.IsArray || IsList(type)) return Sequence(type, (IList)value, item => Copy(item, ItemType(type), map));
             object nested = Activator.CreateInstance(type);
             CopyFields(value, nested, map);
             return nested;
+        }
+
+        /// <summary>A new array or list of the given type, holding each item converted.</summary>
+        private static IList Sequence(Type type, IList items, Func<object, object> convert)
+        {
+            IList made = type.IsArray ? Array.CreateInstance(ItemType(type), items.Count) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (type.IsArray) made[i] = convert(items[i]); else made.Add(convert(items[i]));
+            }
+            return made;
         }
 
         internal static JsonNode ToNode(object value, Type type)
@@ -144,23 +144,13 @@ namespace UnityEngine
             if (node == null || typeof(Object).IsAssignableFrom(type)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             if (type.IsEnum) return Enum.ToObject(type, node.GetValue<long>());
             if (type.IsPrimitive || type == typeof(string)) return node.Deserialize(type);
-            if (type.IsArray || IsList(type))
-            {
-                JsonArray array = node.AsArray();
-                IList made = type.IsArray ? Array.CreateInstance(ItemType(type), array.Count) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < array.Count; i++)
-                {
-                    object item = FromNode(array[i], ItemType(type));
-                    if (type.IsArray) made[i] = item; else made.Add(item);
-                }
-                return made;
-            }
-            object made2 = Activator.CreateInstance(type);
+            if (type.IsArray || IsList(type)) return Sequence(type, node.AsArray().ToList(), item => FromNode((JsonNode)item, ItemType(type)));
+            object made = Activator.CreateInstance(type);
             foreach (FieldInfo f in Fields(type))
             {
-                if (node.AsObject().TryGetPropertyValue(f.Name, out JsonNode child)) f.SetValue(made2, FromNode(child, f.FieldType));
+                if (node.AsObject().TryGetPropertyValue(f.Name, out JsonNode child)) f.SetValue(made, FromNode(child, f.FieldType));
             }
-            return made2;
+            return made;
         }
     }
 
