@@ -269,7 +269,8 @@ public class gridObject : MonoBehaviour
 
     public void cleanDestroy() {
         // Removes the object from every cell list it might be in, so no cell keeps a reference to
-        // it once destroyed.
+        // it once destroyed. myCell stays set: Destroy waits for the frame's end, and an object
+        // without a cell would re-home itself as an orphan in its last Update.
         if(myCell != null && myCell.myGridObjects.Contains(this)) {
             myCell.myGridObjects.Remove(this);
         }
@@ -282,7 +283,6 @@ public class gridObject : MonoBehaviour
         if(oldCell != null && oldCell.myGridLeavingObjects.Contains(this)) {
             oldCell.myGridLeavingObjects.Remove(this);
         }
-        myCell = null;
         oldCell = null;
 
         Destroy(gameObject);
