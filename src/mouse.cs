@@ -128,9 +128,11 @@ public class mouse : MonoBehaviour
         transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
 
         selectedCell = null;
-        // Only one frame is skipped per framePause set; inMenu keeps skipping until cleared.
+        // Only one frame is skipped per framePause set; inMenu keeps skipping until cleared. A
+        // skipped frame drops its click too.
         if(inMenu || framePause){
             framePause = false;
+            mouseClickGot = false;
             return;
         }
         // Odd columns sit half a cell higher, so y is shifted by 0.5 before rounding; e.g. x 3, y
