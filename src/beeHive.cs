@@ -64,7 +64,7 @@ public class beeHive : MonoBehaviour
                     {
                         myBeeInt = 0;
                     }
-                    if (!myBees[myBeeInt].pooped)
+                    if (!myBees[myBeeInt].myBeePref.pooped)
                     {
                         myBees[myBeeInt].fromHive(newPath, myGridObj.myCell);
                         break;

@@ -68,7 +68,8 @@ public class RouteTests
         Scene.Frames(1);
         beeHive hive = flower.findBeeHive();
         bee betty = beeHive.myBees[0], bemilda = beeHive.myBees[1], third = beeHive.myBees[2];
-        bemilda.pooped = true;
+        // Resting pooped: its record stays pooped until full, though its own flag clears at once.
+        bemilda.myBeePref.pooped = true;
         beeLine loop = Scene.Route(0, 0, 0, 1, 0, 0), open = Scene.Route(0, 0, 0, 1);
         hive.newPathAdded(loop, null);
         Assert.Equal(1, loop.direction);
