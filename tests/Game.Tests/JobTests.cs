@@ -197,11 +197,13 @@ public class JobTests
     {
         Player player = new Player();
         player.WriteSave(0, 0, new[] { Player.Bee("Betty") }, new[] { Player.Thing(4, 0, 0), Player.Thing(2, 2, 0) }, "0");
+        // The dug blue flower goes back into the inventory, and then back onto its own cell.
         player.Run(new[] { "frames 2" }.Concat(ClickAt(550, 300)).Concat(new[] { "call genericBlock useButton", "frames 2", "screen" })
+            .Concat(new[] { "call menuOrganiser openItems", "frames 2", "call itemBlock#2 clicked", "frames 2" }).Concat(ClickAt(550, 300))
             .Concat(ClickAt(400, 300)).Concat(new[] { "call genericBlock useButton", "frames 2", "screen", "quit" }).ToArray());
-        player.Shows("Blue Flower", "The Garden\n\n\n", "Bee Hive", "Bee Hive", "Betty");
-        Assert.Equal("[0,2]", player.Save["itemData"]["allItems"].ToJsonString());
-        Assert.Equal(new[] { "4@[0,0]:0" }, Placed(player));
+        player.Shows("Blue Flower", "The Garden\n\n\n", "placing success", "Bee Hive", "Bee Hive", "Betty");
+        Assert.Equal("[0]", player.Save["itemData"]["allItems"].ToJsonString());
+        Assert.Equal(new[] { "4@[0,0]:0", "2@[2,0]:0" }, Placed(player));
     }
 
     [Fact]
@@ -273,8 +275,13 @@ public class JobTests
     public void PointerOverMenu()
     {
         Player player = new Player();
-        player.Run(new[] { "frames 2", "enter menu" }.Concat(ClickAt(400, 300)).Append("exit menu").Concat(ClickAt(400, 300)).ToArray());
-        player.Shows("The Garden", "Bee Hive");
-        Assert.DoesNotContain("Bee Hive", player.Output.Split("The Garden")[1]);
+        // The click on the hive over the menu is dropped, not kept for the landing point the pointer
+        // rests on once it leaves the menu; only a new click selects.
+        player.Run(new[] { "frames 2", "enter menu" }.Concat(ClickAt(400, 300)).Concat(new[] { "mouse 250 225", "exit menu", "frames 3", "screen" })
+            .Concat(ClickAt(250, 225)).ToArray());
+        string[] screens = player.Output.Split("The Garden");
+        Assert.DoesNotContain("Bee Hive", player.Output);
+        Assert.DoesNotContain("Landing Point", screens[2]);
+        Assert.Contains("Landing Point", screens[3]);
     }
 }
