@@ -94,15 +94,16 @@ public static class Garden
         letter.AddComponent<SpriteRenderer>();
         Engine.MakePrefab(letter);
 
-        writer Writer(GameObject on)
+        writer Writer(GameObject on, bool manualWriteOnly)
         {
             writer made = on.AddComponent<writer>();
             made.letterPrefab = letter;
             made.myFont = letters;
-            made.manualWriteOnly = true;
+            made.myColor = new Color(0, 0, 0, 1);
+            made.manualWriteOnly = manualWriteOnly;
             return made;
         }
-        GameObject writerPrefab = Engine.MakePrefab(Writer(Obj("writer")).gameObject);
+        GameObject writerPrefab = Engine.MakePrefab(Writer(Obj("writer"), false).gameObject);
 
         gridCell cell = Obj("cell").AddComponent<gridCell>();
         cell.mySprite = Renderer(cell.gameObject, "ground");
@@ -181,13 +182,14 @@ public static class Garden
 
         itemFloater floater = Obj("item floater").AddComponent<itemFloater>();
         floater.mySprite = floater.gameObject.AddComponent<Image>();
+        floater.destination = new Vector3(300, -250, 0);
         Engine.MakePrefab(floater.gameObject);
 
         GameObject Panel(string name)
         {
             infoPanel made = Obj(name).AddComponent<infoPanel>();
-            made.myHeader = Writer(Obj("header", made.gameObject));
-            made.myNamer = Writer(Obj("namer", made.gameObject));
+            made.myHeader = Writer(Obj("header", made.gameObject), true);
+            made.myNamer = Writer(Obj("namer", made.gameObject), true);
             made.topBlock = Obj("topBlock", made.gameObject);
             return Engine.MakePrefab(made.gameObject);
         }

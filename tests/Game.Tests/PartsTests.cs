@@ -6,8 +6,9 @@ using Xunit;
 /// <summary>Jobs whose result is only a moved or drawn object, through the player's scene in this process.</summary>
 public class PartsTests
 {
+    // The letters a writer draws that can be seen.
     static string[] Letters(writer text) => Object.FindObjectsOfType<SpriteRenderer>()
-        .Where(r => r.transform.parent == text.transform).Select(r => r.sprite.name).ToArray();
+        .Where(r => r.transform.parent == text.transform && r.color.a > 0).Select(r => r.sprite.name).ToArray();
 
     [Fact]
     public void InfoPanel()
@@ -49,12 +50,13 @@ public class PartsTests
         Assert.Equal(new Vector3(0, -100, 0), row.myWarps[0].transform.localPosition);
         Scene.Find<menuOrganiser>().closeMenu();
 
-        // An item floater flies for a second and removes itself.
+        // An item floater flies for a second toward the items and removes itself.
         beeManager bees = Scene.Find<beeManager>();
         beeManager.addToInventory(bees.itemScriptables[5], 1, true);
         Scene.Frames(10);
         itemFloater floater = Scene.Find<itemFloater>();
         Assert.Equal(1.25f, floater.transform.localScale.x, 0.01f);
+        Assert.True(floater.transform.localPosition.x > 0 && floater.transform.localPosition.y < 0);
         Scene.Frames(11);
         Assert.True(floater == null);
 
@@ -78,8 +80,8 @@ public class PartsTests
         Scene.Frames(11);
         Assert.Equal(nectar.localSpot.y + 0.2f, nectar.visBit.transform.localPosition.y, 0.02f);
         nectar.debugOn = true;
-        Scene.Frames(1);
-        Assert.Equal(new[] { "0", "1", "2" }, nectar.debugs.Select(d => d.GetComponent<writer>().myText).OrderBy(t => t));
+        Scene.Frames(2);
+        Assert.Equal(new[] { "number0", "number1", "number2" }, nectar.debugs.SelectMany(d => Letters(d.GetComponent<writer>())).OrderBy(t => t));
         nectar.debugOn = false;
         Scene.Frames(1);
         Assert.Empty(Object.FindObjectsOfType<writer>());
