@@ -179,7 +179,7 @@ public class pollen : gridObject
 
                 // Network hop counts are used first. The pollen boards only if the bee's next stop
                 // is strictly fewer hops from the target than the current carrier.
-                if (stopsToTarget != null &&
+                if (nextStop != null && stopsToTarget != null &&
                     stopsToTarget.ContainsKey(nextStop) &&
                     stopsToTarget.ContainsKey(stuckTo) &&
                     stopsToTarget[nextStop] < stopsToTarget[stuckTo])
@@ -190,7 +190,7 @@ public class pollen : gridObject
                     stuckTo.myPollen.Add(this);
                     return true;
                 }
-                else if (stopsToTarget == null || !stopsToTarget.ContainsKey(nextStop))
+                else if (nextStop != null && (stopsToTarget == null || !stopsToTarget.ContainsKey(nextStop)))
                 {
                     if (Vector3.Distance(nextStop.transform.position, targetFlower.transform.position) < Vector3.Distance(transform.position, targetFlower.transform.position))
                     {
@@ -220,7 +220,7 @@ public class pollen : gridObject
                 {
                     // Dropping onto the flower is allowed when staying on the bee would not get
                     // strictly closer. A tie therefore favours the flower.
-                    if (stopsToTarget != null && 
+                    if (nextStop != null && stopsToTarget != null && 
                         stopsToTarget.ContainsKey(nextStop) && 
                         stopsToTarget.ContainsKey(scoopTo) &&
                         stopsToTarget[nextStop] >= stopsToTarget[scoopTo])

@@ -48,6 +48,8 @@ public class PollenTests
         Assert.Equal(new[] { boarding }, homeward.myPollen);
         Assert.Empty(b.myPollen);
         Assert.False(Pollen(hive, a).tryScoopUp(Bee(route, true)));
+        // A carrier off the bee's route gives no next stop, so the pollen stays.
+        Assert.False(Pollen(hive, c).tryScoopUp(Bee(route, true)));
         // A full bee is treated as a flower, which a pollen on a flower never joins.
         homeward.pollenCapacity = 1;
         pollen left = Pollen(hive, b);
