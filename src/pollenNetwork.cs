@@ -134,9 +134,8 @@ public class pollenNetwork : MonoBehaviour
 
         while (toFollow.Count > 0)
         {
-            // netDict[toFollow[0]] assumes every queued node is a key. A node that was only ever
-            // added as a neighbour would throw here.
-            foreach (gridObject go in netDict[toFollow[0]])
+            // A node that was only ever added as a neighbour has no key, and so no links onward.
+            foreach (gridObject go in netDict.ContainsKey(toFollow[0]) ? netDict[toFollow[0]] : new List<gridObject>())
             {
                 if (!followed.Contains(go) && !toFollow.Contains(go))
                 {

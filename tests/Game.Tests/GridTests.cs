@@ -57,6 +57,10 @@ public class GridTests
         pollenNetwork.workOutNetwork(new List<beeLine> { new beeLine { path = path, direction = 0 } });
         Dictionary<gridObject, int> hops = pollenNetwork.getStopsFromGoal(nodes[0]);
         Assert.Equal(new[] { 0, 1, 2 }, new[] { hops[nodes[0]], hops[nodes[1]], hops[nodes[2]] });
+        // One way along an open route, the first stop is only ever a neighbour.
+        pollenNetwork.workOutNetwork(new List<beeLine> { new beeLine { path = path, direction = 1 } });
+        hops = pollenNetwork.getStopsFromGoal(nodes[2]);
+        Assert.Equal(new[] { 2, 1, 0 }, new[] { hops[nodes[0]], hops[nodes[1]], hops[nodes[2]] });
         // A loop is flown one way: each stop links back to the one before it, the hive to the last.
         path.Add(path[0]);
         pollenNetwork.workOutNetwork(new List<beeLine> { new beeLine { path = path, direction = 1 } });
