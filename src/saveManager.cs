@@ -20,8 +20,8 @@ using System.Collections.Generic;
 public class saveManager : MonoBehaviour
 {
     /// <summary>
-    /// Unix seconds that elapsed time is measured from; set by loading, by each estimate and by the
-    /// t key.
+    /// Unix seconds that elapsed time is measured from; set by loading, by each estimate, by
+    /// pausing or losing focus and by the t key.
     /// </summary>
     public long timeOfGameExit;
 
@@ -51,11 +51,12 @@ public class saveManager : MonoBehaviour
 
     private void OnApplicationFocus(bool isFocused)
     {
-        // Gaining focus saves; losing focus measures the seconds since timeOfGameExit, restarts
-        // that mark and runs the estimate for the gap.
-        if (isFocused)
+        // Losing focus saves and marks the time; regaining it measures the seconds since
+        // timeOfGameExit, restarts that mark and runs the estimate for the gap.
+        if (!isFocused)
         {
             SaveSystem.Save();
+            timeOfGameExit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
         else
         {
@@ -69,10 +70,12 @@ public class saveManager : MonoBehaviour
 
     private void OnApplicationPause(bool isPaused)
     {
-        // Pausing saves; resuming estimates progress for the seconds spent paused.
+        // Pausing saves and marks the time; resuming estimates progress for the seconds spent
+        // paused.
         if (isPaused)
         {
             SaveSystem.Save();
+            timeOfGameExit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
         else
         {
@@ -89,13 +92,18 @@ public class saveManager : MonoBehaviour
         // restores bee routes by cell coordinates.
         FindObjectOfType<hexGrid>().startUpSequence();
         // If loading throws, for example when no save file exists yet, the current scene is
-        // written out and read back so every system still goes through its load path.
+        // written out and read back so every system still goes through its load path. A file that
+        // exists but fails to load is first moved aside to save.save.bad, so it is not overwritten.
         try
         {
             SaveSystem.Load();
         }
         catch
         {
+            if (System.IO.File.Exists(SaveSystem.saveFileName()))
+            {
+                System.IO.File.Move(SaveSystem.saveFileName(), SaveSystem.saveFileName() + ".bad", true);
+            }
             SaveSystem.Save();
             SaveSystem.Load();
         }
@@ -505,7 +513,7 @@ public class saveManager : MonoBehaviour
             {
                 // Receivers are network neighbours of the object being emptied that sit strictly
                 // fewer hops from the hive.
-                if (pollenNetwork.netDict[g].Contains(movingOut) && stopsFromGoal[g] < outSide)
+                if (pollenNetwork.netDict.ContainsKey(g) && pollenNetwork.netDict[g].Contains(movingOut) && stopsFromGoal[g] < outSide)
                 {
                     moveInto.Add(g);
                     Debug.Log("added something cooool");
