@@ -47,7 +47,9 @@ public class userCamera : MonoBehaviour
 
         if (Input.GetKey(KeyCode.Z))
         {
-            camScale -= Time.deltaTime;
+            // Zooming in stops at 0.1, so camScale never reaches 0, where CorrectScale would
+            // divide by 0, or turns negative and zooms out again.
+            camScale = Mathf.Max(camScale - Time.deltaTime, 0.1f);
             CorrectScale();
         }
         if (Input.GetKey(KeyCode.X))

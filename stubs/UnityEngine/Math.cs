@@ -58,6 +58,7 @@ namespace UnityEngine
         public static float Round(float f) => (float)Math.Round(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Abs(float f) => Math.Abs(f);
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
     }
