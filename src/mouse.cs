@@ -300,8 +300,8 @@ public class mouse : MonoBehaviour
                     if(drawPath.path.Count == 0){
                         drawPath.path.Add(selectedCell);
                         // The count given is the cells still reachable: with flyRange 5 and 1 cell
-                        // drawn it passes 5.
-                        FindObjectOfType<hexGrid>().darkenDrawingCells(selectedCell, beeHive.myBees[beeHive.myBeeInt % beeHive.myBees.Count].flyRange - drawPath.path.Count + 1, drawPath.path);
+                        // drawn it passes 5. With no bees there is no range, so nothing is darkened.
+                        if(beeHive.myBees.Count > 0) FindObjectOfType<hexGrid>().darkenDrawingCells(selectedCell, beeHive.myBees[beeHive.myBeeInt % beeHive.myBees.Count].flyRange - drawPath.path.Count + 1, drawPath.path);
                     }
                     else if(drawPath.path.Count >= 2 && drawPath.path[drawPath.path.Count - 2] == selectedCell){//negative draw
                             drawPath.path.RemoveAt(drawPath.path.Count - 1);
