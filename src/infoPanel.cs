@@ -16,8 +16,9 @@ public class infoPanel : MonoBehaviour
         myNamer.myText = nameText;
         myHeader.writeStuff();
         myNamer.writeStuff();
-        // Resets the block to its start height so the slide-in plays from the top.
+        // Resets the block and the timer to the start so the slide-in plays from the top.
         topBlock.transform.localPosition = new Vector3(0, 4.5f, 0);
+        startTimer = 1;
     }
 
     void Update()

@@ -103,7 +103,7 @@ public class writer : MonoBehaviour
         }
         else
         {
-            nextLetterDifference = new Vector3(1.9f, 2f, 0);
+            nextLetterDifference = new Vector3(1.9f, -2f, 0);
             Debug.Log("used default letter kerning");
         }
 
