@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
@@ -72,14 +74,21 @@ public class JobTests
         Player player = new Player();
         player.WriteSave(600, 0, new[] { Player.Bee("Betty", route: "[0,0],[-2,-1]") }, new[] { Player.Thing(4, 0, 0), Player.Thing(3, 0, -2) });
         string saved = "gonna keep a beeline!";
-        player.Run("frames 1", "screen", "keydown S", "frames 1", "screen", "pause true", "screen", "focus true", "screen",
-            "frames 600", "screen", "keydown L", "frames 1", "keydown T", "frames 1", "keyup L", "keydown L", "frames 1", "screen", "quit");
+        // Five minutes played since the mark: leaving marks the time, so coming back credits none of it.
+        string played = "set saveManager timeOfGameExit " + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 300);
+        player.Run("frames 1", "screen", "keydown S", "frames 1", "screen", played, "pause true", "screen", "pause false", played, "focus false", "screen",
+            "focus true", "frames 600", "screen", "keydown L", "frames 1", "keydown T", "frames 1", "keyup L", "keydown L", "frames 1", "screen", "quit");
         string[] parts = player.Output.Split("The Garden\n");
         Assert.Equal(new[] { 0, 1, 1, 1, 1, 0, 1 }, parts.Select(p => p.Split(saved).Length - 1));
         int[] elapsed = Regex.Matches(player.Output, "Time elapsed since save (\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-        Assert.Equal(3, elapsed.Length);
+        Assert.Equal(5, elapsed.Length);
         Assert.InRange(elapsed[0], 600, 601);
-        Assert.InRange(elapsed[1] + elapsed[2], 0, 2);
+        Assert.InRange(elapsed.Skip(1).Sum(), 0, 2);
+
+        // A save that fails to load is kept aside, not written over.
+        File.WriteAllText(player.SavePath, "{\"miscData\":");
+        player.Run("frames 1", "quit");
+        Assert.Equal("{\"miscData\":", File.ReadAllText(player.SavePath + ".bad"));
     }
 
     [Fact]
@@ -117,6 +126,11 @@ public class JobTests
         Assert.Equal("[][]", Route(bees[0]));
         Assert.Equal("[0,0,0][-2,-1,0]", Route(bees[1]));
         Assert.True((float)bees[1]["energy"] < 180);
+
+        // With no bees there is no range to show, and the one-cell route is dropped.
+        player.WriteSave(0, 0, new string[0], new[] { Player.Thing(4, 0, 0), Player.Thing(3, 0, -2) });
+        player.Run("frames 2", "mouse 400 150", "frames 1", "press", "frames 3", "release", "frames 3", "quit");
+        Assert.DoesNotContain("Exception", player.Output);
     }
 
     [Fact]

@@ -85,5 +85,16 @@ public class PartsTests
         nectar.debugOn = false;
         Scene.Frames(1);
         Assert.Empty(Object.FindObjectsOfType<writer>());
+
+        // Holding Z zooms in ever closer and stops short of 0.
+        Camera view = Scene.Find<Camera>();
+        Input.KeyDown(KeyCode.Z);
+        for (int i = 0; i < 60; i++)
+        {
+            float before = view.orthographicSize;
+            Scene.Frames(1);
+            Assert.InRange(view.orthographicSize, float.Epsilon, before);
+        }
+        Input.KeyUp(KeyCode.Z);
     }
 }
