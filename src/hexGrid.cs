@@ -32,11 +32,11 @@ public class hexGrid : MonoBehaviour
     public void placeStartingBeeHive()
     {
         beeManager ourBees = FindObjectOfType<beeManager>();
-        // Item slot 4 goes on the origin and slot 3 on two nearby cells; world positions match
-        // grid positions because column x sits at world x.
-        placeNewObject(ourBees.itemScriptables[4].placeable, new Vector3(0, 0, 0), mainGrid[0][0]);
-        placeNewObject(ourBees.itemScriptables[3].placeable, new Vector3(0, -2, 0), mainGrid[0][-2]);
-        placeNewObject(ourBees.itemScriptables[3].placeable, new Vector3(-2, -1, 0), mainGrid[-2][-1]);
+        // The bee hive goes on the origin and a landing point on two nearby cells; world positions
+        // match grid positions because column x sits at world x.
+        placeNewObject(ourBees.itemScriptables[(int)itemID.beeHive].placeable, new Vector3(0, 0, 0), mainGrid[0][0]);
+        placeNewObject(ourBees.itemScriptables[(int)itemID.landingPoint].placeable, new Vector3(0, -2, 0), mainGrid[0][-2]);
+        placeNewObject(ourBees.itemScriptables[(int)itemID.landingPoint].placeable, new Vector3(-2, -1, 0), mainGrid[-2][-1]);
         ourBees.makeFirstBees();
     }
 
