@@ -49,21 +49,21 @@ public class beeBlockManager : MonoBehaviour
     public GameObject makeSingleBlock(beePrefab usedBeePref, GameObject usedGameObj)
     {
 
-        GameObject beeBlock = Instantiate(usedGameObj, transform.position, transform.rotation);
+        GameObject newBlock = Instantiate(usedGameObj, transform.position, transform.rotation);
         // worldPositionStays true keeps the spawn position until the caller sets localPosition.
-        beeBlock.transform.SetParent(gameObject.transform, true);
+        newBlock.transform.SetParent(gameObject.transform, true);
 
 
         // A null beePrefab is the buy row, left without bee data.
         if (usedBeePref != null)
         {
-            beeBlock newBeeBlock = beeBlock.GetComponent<beeBlock>();
+            beeBlock newBeeBlock = newBlock.GetComponent<beeBlock>();
             newBeeBlock.beesName = usedBeePref.name;
             newBeeBlock.myBeePref = usedBeePref;
             newBeeBlock.updateDisplay();
         }
 
-        return beeBlock;
+        return newBlock;
 
     }
 }

@@ -162,15 +162,15 @@ public class flower : MonoBehaviour
         }
         
         if(newGoober != null) {
-            pollen importantScript;
+            pollen newPollen;
 
-            importantScript = newGoober.GetComponent<pollen>();
-            importantScript.originFlower = myGridObj;
-            importantScript.targetFlower = thisTargetFlower; 
-            importantScript.stuckTo = myGridObj;
+            newPollen = newGoober.GetComponent<pollen>();
+            newPollen.originFlower = myGridObj;
+            newPollen.targetFlower = thisTargetFlower; 
+            newPollen.stuckTo = myGridObj;
             // Registers the object on this grid object's list. Update uses that list to cap nectar
             // at three.
-            myGridObj.myPollen.Add(importantScript);
+            myGridObj.myPollen.Add(newPollen);
         }
 
         return newGoober;

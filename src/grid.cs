@@ -79,9 +79,9 @@ public class gridCell : MonoBehaviour {
         }
     }
 
-    public void reddenSprite(bool makeDark) {
+    public void reddenSprite(bool makeRed) {
         if(redSprite != null) {
-            redSprite.enabled = makeDark;
+            redSprite.enabled = makeRed;
         }
         if(darkSprite != null) {
             darkSprite.enabled = false;

@@ -288,9 +288,9 @@ public class hexGrid : MonoBehaviour
             prevCell = curCell;
             curCell = new List<gridCell>();
         }
-        foreach (gridCell item in darkenedCells)
+        foreach (gridCell cell in darkenedCells)
         {
-            item.setGroundState(groundState.dirt);
+            cell.setGroundState(groundState.dirt);
         }
     }
 

@@ -44,9 +44,9 @@ public class item : ScriptableObject
     /// </summary>
     public bool cellIsAllowed(gridCell checkCell)
     {
-        foreach (gridObject item in checkCell.myGridObjects)
+        foreach (gridObject gO in checkCell.myGridObjects)
         {
-            if (item.pollenNode == true)
+            if (gO.pollenNode == true)
             {
                 return false;
             }
@@ -56,11 +56,11 @@ public class item : ScriptableObject
         {
             if (neigh != null)
             {
-                foreach (gridObject item in neigh.myGridObjects)
+                foreach (gridObject gO in neigh.myGridObjects)
                 {
-                    if (item != null && item.pollenNode == true && item.myFlower != null)
+                    if (gO != null && gO.pollenNode == true && gO.myFlower != null)
                     {
-                        if (bannedNeighbours != null && bannedNeighbours.Contains(item.myFlower.myFlowerType))
+                        if (bannedNeighbours != null && bannedNeighbours.Contains(gO.myFlower.myFlowerType))
                         {
                             return false;
                         }

@@ -187,13 +187,13 @@ public class saveManager : MonoBehaviour
         // The inventory is rebuilt from scratch so loading never adds to items already held.
         beeManager.playerItems = new List<item>();
 
-        beeManager badB = FindObjectOfType<beeManager>();
+        beeManager bm = FindObjectOfType<beeManager>();
 
         foreach (itemID s in data.allItems)
         {
             // The saved ID's integer value indexes itemScriptables, so that list must stay in the
             // same order as the itemID values.
-            beeManager.addToInventory(badB.itemScriptables[(int)s], 1, false);
+            beeManager.addToInventory(bm.itemScriptables[(int)s], 1, false);
         }
     }
     #endregion
@@ -270,18 +270,18 @@ public class saveManager : MonoBehaviour
             // loadBees reads as no route.
             if (allBeePrefs[i].myInstance != null)
             {
-                bee putDaBeldBee = allBeePrefs[i].myInstance.GetComponent<bee>();
-                if(allBeePrefs[i].myInstance != null && putDaBeldBee != null && putDaBeldBee.isClickable && putDaBeldBee.movePath != null)
+                bee instanceBee = allBeePrefs[i].myInstance.GetComponent<bee>();
+                if(allBeePrefs[i].myInstance != null && instanceBee != null && instanceBee.isClickable && instanceBee.movePath != null)
                 {
                     Debug.Log("gonna keep a beeline!");
                     thingToRet[i].myBeeLine = new beeLineData();
-                    thingToRet[i].myBeeLine.pathX = new int[putDaBeldBee.movePath.path.Count];
-                    thingToRet[i].myBeeLine.pathY = new int[putDaBeldBee.movePath.path.Count];
-                    thingToRet[i].myBeeLine.direction = putDaBeldBee.movePath.direction;
+                    thingToRet[i].myBeeLine.pathX = new int[instanceBee.movePath.path.Count];
+                    thingToRet[i].myBeeLine.pathY = new int[instanceBee.movePath.path.Count];
+                    thingToRet[i].myBeeLine.direction = instanceBee.movePath.direction;
                     int count = 0;
                     // Each cell on the path is stored as its two grid coordinates, split across
                     // pathX and pathY at the same index.
-                    foreach (gridCell g in putDaBeldBee.movePath.path)
+                    foreach (gridCell g in instanceBee.movePath.path)
                     {
                         thingToRet[i].myBeeLine.pathX[count] = g.myGridPos[0];
                         thingToRet[i].myBeeLine.pathY[count] = g.myGridPos[1];
@@ -403,7 +403,7 @@ public class saveManager : MonoBehaviour
         int i = 0;
         foreach (bee g in FindObjectsOfType<bee>())
         {
-            float holdF = 0;
+            float tripTime = 0;
             // Only clickable bees with a route add carrying capacity; each route's capacity is
             // pollenCapacity divided by the seconds one full trip takes.
             if (g.movePath != null && g.isClickable)
@@ -414,8 +414,8 @@ public class saveManager : MonoBehaviour
                 if (g.movePath.path[0] == g.movePath.path[g.movePath.path.Count - 1])
                 {
                     Debug.Log("bee has loop");
-                    holdF += (g.movePath.path.Count - 1) * g.maxMoveTimer;
-                    holdF += (g.movePath.stops.Count - 1) * g.maxStopTime;
+                    tripTime += (g.movePath.path.Count - 1) * g.maxMoveTimer;
+                    tripTime += (g.movePath.stops.Count - 1) * g.maxStopTime;
                     for (i = 0; i + 1 < g.movePath.stops.Count; i++)
                     {
                         if(pollenNetwork.throughput.ContainsKey(g.movePath.stops[i]) == false)
@@ -424,7 +424,7 @@ public class saveManager : MonoBehaviour
                         }
                         // Assignment, not addition: a later bee on the same pair of stops replaces
                         // this value.
-                        pollenNetwork.throughput[g.movePath.stops[i]][g.movePath.stops[i + 1]] = g.pollenCapacity / holdF;
+                        pollenNetwork.throughput[g.movePath.stops[i]][g.movePath.stops[i + 1]] = g.pollenCapacity / tripTime;
                     }
                 }
                 else
@@ -432,20 +432,20 @@ public class saveManager : MonoBehaviour
                     Debug.Log("bee has one line");
                     // An open route is flown out and back, so both times double. The same example
                     // takes 16 seconds, and each edge carries 0.25 per second in both directions.
-                    holdF += (g.movePath.path.Count - 1) * g.maxMoveTimer * 2;
-                    holdF += (g.movePath.stops.Count - 1) * g.maxStopTime * 2;
+                    tripTime += (g.movePath.path.Count - 1) * g.maxMoveTimer * 2;
+                    tripTime += (g.movePath.stops.Count - 1) * g.maxStopTime * 2;
                     for (i = 0; i + 1 < g.movePath.stops.Count; i++)
                     {
                         if (pollenNetwork.throughput.ContainsKey(g.movePath.stops[i]) == false)
                         {
                             pollenNetwork.throughput[g.movePath.stops[i]] = new Dictionary<gridObject, float>();
                         }
-                        pollenNetwork.throughput[g.movePath.stops[i]][g.movePath.stops[i + 1]] = g.pollenCapacity / holdF;
+                        pollenNetwork.throughput[g.movePath.stops[i]][g.movePath.stops[i + 1]] = g.pollenCapacity / tripTime;
                         if (pollenNetwork.throughput.ContainsKey(g.movePath.stops[i + 1]) == false)
                         {
                             pollenNetwork.throughput[g.movePath.stops[i + 1]] = new Dictionary<gridObject, float>();
                         }
-                        pollenNetwork.throughput[g.movePath.stops[i + 1]][g.movePath.stops[i]] = g.pollenCapacity / holdF;
+                        pollenNetwork.throughput[g.movePath.stops[i + 1]][g.movePath.stops[i]] = g.pollenCapacity / tripTime;
                     }
                 }
             }
@@ -475,28 +475,28 @@ public class saveManager : MonoBehaviour
         while (connectedGridObjects.Count > 0)
         {
             int j;
-            int larIndex = 0;
+            int minIndex = 0;
             for (j = 0; j < connectedGridObjects.Count; j++)
             {
-                if (stopsFromGoal[connectedGridObjects[j]] < stopsFromGoal[connectedGridObjects[larIndex]])
+                if (stopsFromGoal[connectedGridObjects[j]] < stopsFromGoal[connectedGridObjects[minIndex]])
                 {
-                    larIndex = j;
+                    minIndex = j;
                 }
             }
-            connectedInOrder.Add(connectedGridObjects[larIndex]);
-            connectedGridObjects.RemoveAt(larIndex);
+            connectedInOrder.Add(connectedGridObjects[minIndex]);
+            connectedGridObjects.RemoveAt(minIndex);
         }
         if (connectedGridObjects.Count > 0)
         {
             connectedInOrder.Add(connectedGridObjects[0]);
         }
         Debug.Log("sorted count:" + connectedInOrder.Count);
-        string holdTest = "sorted values:";
+        string sortedNames = "sorted values:";
         foreach (gridObject g in connectedInOrder)
         {
-            holdTest += " " + g.gameObject.name;
+            sortedNames += " " + g.gameObject.name;
         }
-        Debug.Log(holdTest);
+        Debug.Log(sortedNames);
 
         // A copy is kept because connectedInOrder is emptied from the back, while allConnected is
         // still needed for neighbour checks and the payout.

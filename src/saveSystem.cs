@@ -49,21 +49,21 @@ public class SaveSystem : MonoBehaviour
 
     private static void HandleSaveData()
     {
-        saveManager pleaseWork = FindObjectOfType<saveManager>();
-        pleaseWork.saveMisc(ref _saveData.miscData);
-        pleaseWork.saveBees(ref _saveData.beePrefData);
-        pleaseWork.saveItems(ref _saveData.itemData);
-        pleaseWork.saveGridObjects(ref _saveData.gridData);
+        saveManager manager = FindObjectOfType<saveManager>();
+        manager.saveMisc(ref _saveData.miscData);
+        manager.saveBees(ref _saveData.beePrefData);
+        manager.saveItems(ref _saveData.itemData);
+        manager.saveGridObjects(ref _saveData.gridData);
     }
     private static void HandleLoadData()
     {
-        saveManager pleaseWork = FindObjectOfType<saveManager>();
-        pleaseWork.loadMisc(_saveData.miscData);
+        saveManager manager = FindObjectOfType<saveManager>();
+        manager.loadMisc(_saveData.miscData);
         // Grid objects load before items and bees, so the hive and flowers already exist when bees
         // and their routes are rebuilt.
-        pleaseWork.loadGridObjects(_saveData.gridData);
-        pleaseWork.loadItems(_saveData.itemData);
-        pleaseWork.loadBees(_saveData.beePrefData);
+        manager.loadGridObjects(_saveData.gridData);
+        manager.loadItems(_saveData.itemData);
+        manager.loadBees(_saveData.beePrefData);
     }
 
 }
