@@ -32,14 +32,14 @@ public class beeBlockManager : MonoBehaviour
             GameObject newBlock = makeSingleBlock(bee,beeBlockGameObj);
             // Rows step 130 units downward from y -50; the buy row always comes after the last
             // bee.
-            newBlock.transform.localPosition = new Vector3(0, (float)(i * -130 - 50), 0);
+            newBlock.transform.localPosition = new Vector3(0, i * -130 - 50, 0);
             newBlock.transform.localScale = new Vector3(1, 1, 1);
             i += 1;
 
         }
 
         GameObject newBlockNew = makeSingleBlock(null, newBeeBlockGameObj);
-        newBlockNew.transform.localPosition = new Vector3(0, (float)(i * -130 - 50), 0);
+        newBlockNew.transform.localPosition = new Vector3(0, i * -130 - 50, 0);
         newBlockNew.transform.localScale = new Vector3(1, 1, 1);
 
 

@@ -48,13 +48,9 @@ public class gridCell : MonoBehaviour {
         setGroundState(myGroundState);
         //This makes the cells have a little more individuality
         if(mySprite != null) {
-            float mult;
-
-            mult = tint;
-
             // tint sets the grey level of the sprite, so 1 shows it unchanged and 0 shows it
             // black.
-            mySprite.color = new Color(mult, mult, mult, 1);
+            mySprite.color = new Color(tint, tint, tint, 1);
         }
     }
 

@@ -10,7 +10,8 @@ public enum objType {
 }
 
 /// <summary>
-/// stops and direction are not read in these files.
+/// A route: its cells in order, the pollen nodes on them, and the direction pollenNetwork links
+/// them in.
 /// </summary>
 public class beeLine {
     public List<gridCell> path;
@@ -104,11 +105,8 @@ public class gridObject : MonoBehaviour
                     myCell.rightUpCell,
                     myCell.rightDownCell
                 };
-                int cC;
-
-                cC = 6;
                 // Each neighbour gets a 1-in-6 roll. tryMoveCell refuses once a move has started,
-                // so at most one move happens per tick. cC is counted down but not used.
+                // so at most one move happens per tick.
                 foreach(gridCell potentialTargetCell in squareNeighbours) {
                     if(Random.Range(0, 6) == 0 && potentialTargetCell != null && potentialTargetCell.myGroundState == groundState.grass) {
                         bool canMove;
@@ -129,7 +127,6 @@ public class gridObject : MonoBehaviour
                             stopTime = maxStopTime * Random.Range(0.7f, 1.3f);
                         }
                     }
-                    cC--;
                 }
             }
         }

@@ -220,7 +220,6 @@ public class hexGrid : MonoBehaviour
         }
         xsCounted = 0;
         List<gridCell> darkenedCells = new List<gridCell>();
-        gridObject[] allObjects = FindObjectsOfType<gridObject>();
         List<gridCell> prevCell = new List<gridCell>(dotCells);
         List<gridCell> curCell = new List<gridCell>();
         List<gridCell> stillPlace = new List<gridCell>();
@@ -359,12 +358,9 @@ public class hexGrid : MonoBehaviour
                 usedSpaces[usedSpaces.Count - 1].reddenSprite(true);
             }
             allDarkCells = new List<gridCell>();
-            gridObject[] allObjects = FindObjectsOfType<gridObject>();
-            List<gridCell> prevCell = new List<gridCell>();
-            prevCell.Add(currentOrigin);
-            // Starts with curCell aliasing prevCell; only curCell is used, and it is replaced each
-            // ring.
-            List<gridCell> curCell = prevCell;
+            // curCell holds the current ring and is replaced each ring.
+            List<gridCell> curCell = new List<gridCell>();
+            curCell.Add(currentOrigin);
             List<gridCell> curCell2 = new List<gridCell>();
             List<gridCell> stillPlace = new List<gridCell>();
             // Ring i holds cells i steps away; distanceLeft 2 shows the origin plus two rings.

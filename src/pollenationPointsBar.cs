@@ -36,6 +36,6 @@ public class pollenationPointsBar : MonoBehaviour
         }
         //animate barBit 
         barBit.transform.localPosition = new Vector3(-4 + (percentFilled * 4), 0, 0);
-        barBit.transform.localScale = new Vector3(0 + percentFilled, 1, 0);
+        barBit.transform.localScale = new Vector3(percentFilled, 1, 0);
     }
 }

@@ -213,27 +213,25 @@ public class saveManager : MonoBehaviour
             List<beePrefab> newBeePrefs = new List<beePrefab>();
             foreach (beePrefData b in data.allBees)
             {
-                beePrefData holdB = b;
-
                 // Each record gets a fresh copy of the template with its saved stats copied on.
                 beePrefab newBeePref = Instantiate(mybeePref);
-                newBeePref.name = holdB.name;
-                newBeePref.baseSpeed = holdB.baseSpeed;
-                newBeePref.baseFlyRange = holdB.baseFlyRange;
-                newBeePref.energy = holdB.energy;
-                newBeePref.maxEnergy = holdB.maxEnergy;
-                newBeePref.pooped = holdB.pooped;
+                newBeePref.name = b.name;
+                newBeePref.baseSpeed = b.baseSpeed;
+                newBeePref.baseFlyRange = b.baseFlyRange;
+                newBeePref.energy = b.energy;
+                newBeePref.maxEnergy = b.maxEnergy;
+                newBeePref.pooped = b.pooped;
                 // A route is restored only when one was saved. pathX and pathY are read with the
                 // same index, so they must have equal length, and each pair is turned back into a
                 // cell through hexGrid.tryFindCell.
-                if(holdB.myBeeLine.pathX != null && holdB.myBeeLine.pathX.Length > 0)
+                if(b.myBeeLine.pathX != null && b.myBeeLine.pathX.Length > 0)
                 {
                     newBeePref.givenBeeLine = new beeLine();
-                    newBeePref.givenBeeLine.direction = holdB.myBeeLine.direction;
+                    newBeePref.givenBeeLine.direction = b.myBeeLine.direction;
                     newBeePref.givenBeeLine.path = new List<gridCell>();
-                    for(int i = 0; i < holdB.myBeeLine.pathX.Length; i++)
+                    for(int i = 0; i < b.myBeeLine.pathX.Length; i++)
                     {
-                        newBeePref.givenBeeLine.path.Add(hexGrid.tryFindCell(holdB.myBeeLine.pathX[i], holdB.myBeeLine.pathY[i]));
+                        newBeePref.givenBeeLine.path.Add(hexGrid.tryFindCell(b.myBeeLine.pathX[i], b.myBeeLine.pathY[i]));
                     }
                 }
                 newBeePrefs.Add(newBeePref);
